@@ -1,0 +1,93 @@
+using UnityEngine;
+
+public class WaterFiller : MonoBehaviour
+{
+    public ObjectHolder holder;
+    public HeldObject heldObject;
+    private GameManager gm;
+    private Bottle currentBottle;
+    public bool hasBottle;
+    private Water currentWater;
+
+    private void Start()
+    {
+        gm = FindObjectOfType<GameManager>();
+    }
+    /// <summary>
+    /// Any held object that is not matter is treated as a bottle. The bottle reference is taken
+    /// once, on the first frame of holding.
+    /// </summary>
+    private void Update()
+    {
+        if (holder.holdsObject)
+        {
+            heldObject = holder.heldObject;
+            if (!heldObject.isMatter)
+            {
+                if (!hasBottle)
+                {
+                    hasBottle = true;
+                    currentBottle = heldObject.GetComponent<Bottle>();
+                }
+            }
+            else
+            {
+                hasBottle = false;
+                currentBottle = null;
+                heldObject = null;
+            }
+        }
+        else
+        {
+            hasBottle = false;
+            currentBottle = null;
+            heldObject = null;
+        }
+    }
+    private void OnTriggerEnter(Collider other)
+    {
+        if(other.tag == "Water")
+        {
+            currentWater = other.GetComponent<Water>();
+            // Water is consumed only when a bottle is held. Otherwise the drop passes through.
+            if (hasBottle)
+            {
+                if (currentBottle.isFilled)
+                {
+                    if(currentBottle.element != currentWater.element)
+                    {
+                        // isOldNox is true when the bottle was not nox before mixing, so the nox
+                        // sound plays only when a mix turns it into nox.
+                        bool isOldNox = true;
+                        if(currentBottle.element == gm.nox)
+                        {
+                            isOldNox = false;
+                        }
+                        currentBottle.element = gm.MixElements(currentBottle.element, currentWater.element, false);
+                        if(currentBottle.element == gm.nox && isOldNox)
+                        {
+                            SoundManager.Instance.PlaySoundAtPosition(SoundManager.Instance.noxSound, currentBottle.transform.position, 0.8f);
+                        }
+                    }
+                }
+                else
+                {
+                    currentBottle.isFilled = true;
+                    currentBottle.element = currentWater.element;
+                    if (currentBottle.element == gm.nox)
+                    {
+                        SoundManager.Instance.PlaySoundAtPosition(SoundManager.Instance.noxSound, currentBottle.transform.position, 0.8f);
+                    }
+                }
+                currentWater.gameObject.SetActive(false);
+            }
+            else
+            {
+                if(heldObject != null)
+                {
+                    Matter heldMatter = heldObject.GetComponent<Matter>();
+                }
+            }
+        }
+    }
+}
