@@ -1,0 +1,5 @@
+public enum ButtonType
+{
+    credits,
+    quit
+}

@@ -1,0 +1,7 @@
+public enum GrinderState
+{
+    open,
+    loaded,
+    grinding,
+    result
+}

@@ -1,0 +1,5 @@
+public enum ValveState
+{
+    closed,
+    open
+}
