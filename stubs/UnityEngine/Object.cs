@@ -66,6 +66,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() where T : Component => components.OfType<T>().ToArray();
 
         /// <summary>Searches this object, then its active children, depth first.</summary>
         public T GetComponentInChildren<T>() where T : Component
