@@ -40,6 +40,7 @@ public class ExtractorPaletteBehavior : MonoBehaviour
         print("Open with correct recipe");
         anim.SetBool("isOpen",true);
         isWaitingForHolder = true;
+        GameManager.Instance.Victory();
 
     }
     public void OpenDefeat()

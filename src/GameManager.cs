@@ -62,6 +62,7 @@ public class GameManager : MonoBehaviour
 	public void Victory()
 	{
 		victoryText.SetTrigger("show");
+		SoundManager.Instance.PlaySound(SoundManager.Instance.victorySound);
 		victorious = true;
 		GameResults.victorious = true;
 	}

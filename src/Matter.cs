@@ -58,7 +58,7 @@ public class Matter : MonoBehaviour
         // A missing element falls back to the base element.
         if(element == null)
         {
-            SetElement(GameManager.instance.baseElement);
+            SetElement(GameManager.Instance.baseElement);
         }
         else if(element == GameManager.Instance.nox)
         {
