@@ -65,13 +65,10 @@ public class Host
                     cursor.position = target == null ? new Vector3(0, -1000, 0) : target.transform.position;
                     break;
                 case "click":
-                    Input.SetMouseButton(true);
-                    Frames(1);
-                    Input.SetMouseButton(false);
-                    break;
                 case "hold":
+                    // A click is a press of 0.1 s, as a player's is.
                     Input.SetMouseButton(true);
-                    Frames(FramesFor(words[1]));
+                    Frames(FramesFor(words.Length > 1 ? words[1] : "0.1"));
                     Input.SetMouseButton(false);
                     break;
                 case "key":
@@ -125,7 +122,7 @@ public class Host
             Console.WriteLine("no object named " + name);
             return;
         }
-        Console.WriteLine($"{g.name} ({(g.activeInHierarchy ? "active" : "inactive")}) at {g.transform.position}");
+        Console.WriteLine($"{g.name} ({(g.activeInHierarchy ? "active" : "inactive")}) at {g.transform.position} facing {g.transform.rotation.eulerAngles}");
         foreach (Component c in g.GetComponents<Component>().Where(c => !(c is Transform)))
         {
             Console.WriteLine("  " + c.GetType().Name + (c is Animator ? ": " + c.GetType().GetMethod("ToString").Invoke(c, null) : ""));

@@ -253,9 +253,9 @@ public class CrystalBallBehavior : MonoBehaviour
                 }
                 else if(availableHolders.Count < 1 && skullCount < 3)
                 {
-                    // Redraws holders until one is not holding a bottle, so bottles are never
+                    // Draws holders until one is not holding a bottle, so bottles are never
                     // replaced by a skull.
-                    while (chosenHolder.heldObject.isBottle)
+                    while (chosenHolder == null || chosenHolder.heldObject.isBottle)
                     {
                         chosenHolder = possibleHolders[Random.Range(0, possibleHolders.Count)];
                     }
@@ -286,10 +286,10 @@ public class CrystalBallBehavior : MonoBehaviour
                     print("No available holder...");
                 }
             }
-            // Gathers skull HeldObjects for AddOdds scoring.
+            // Gathers skull HeldObjects for AddOdds scoring, each once.
             foreach (HeldObject g in FindObjectsOfType(typeof(HeldObject)))
             {
-                if (g.isSkull)
+                if (g.isSkull && !skulls.Contains(g))
                 {
                     skulls.Add(g);
                 }
