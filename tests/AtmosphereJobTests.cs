@@ -1,0 +1,100 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Danger, ambiance, sounds and candles (jobs 16 to 19).
+/// </summary>
+public class AtmosphereJobTests : Lab
+{
+    static CrystalBallBehavior Ball => CrystalBallBehavior.Instance;
+
+    [Fact]
+    public void NoxRaisesTheOddsSkullsSpawnAndTheMonsterComes()
+    {
+        Start();
+        Grind("BarrelPyrite", 1);
+        Do("aim CauldronHolder", "click", "aim PlungerLever", "click", "wait 0.5", "click", "aim", "wait 2");
+        Assert.Equal("Nox", Get<CauldronBehavior>("Cauldron").currentElement.name);
+        float odds = Ball.odds;
+        Do("wait 2");
+        Assert.Equal(odds + 3, Ball.odds);
+        Do("wait 60");
+        Assert.Equal(3, Ball.skullCount);
+        Assert.Equal(3, Object.FindObjectsOfType<HeldObject>().Count(h => h.isSkull));
+        Assert.True(Host.Find("Monster").activeSelf);
+    }
+
+    [Fact]
+    public void PureumEmissionLowersTheOdds()
+    {
+        Start();
+        Do("wait 0.1");
+        Ball.odds = 50;
+        Get<SaltGrid>("SaltGrid").currentElement = GameManager.Instance.pureum;
+        Do("aim FurnaceValve", "hold 1.5");
+        Assert.Equal("Pureum", Get<FloorGridManager>("FurnaceFloor").emittedElement.name);
+        Assert.Equal(40, Ball.odds);
+    }
+
+    [Fact]
+    public void OddsDriveThePostProcessingAndSurgesComeAndGo()
+    {
+        Start();
+        AmbianceManager ambiance = Get<AmbianceManager>("AmbianceManager");
+        Do("wait 0.1");
+        Ball.odds = 50;
+        Do("wait 0.5");
+        Assert.Equal(0.5f, ambiance.ppp.chromaticAberration.settings.intensity, 3);
+        Assert.Equal(0.45f, ambiance.ppp.vignette.settings.intensity, 3);
+        Assert.Equal(0.75f, ambiance.ppp.colorGrading.settings.basic.saturation, 3);
+
+        ambiance.phasingDelay = 1;
+        ambiance.maxPhasing = 0;
+        Do("wait 0.1");
+        ambiance.phasingDelay = 1000;
+        Assert.Contains("phasing", sounds);
+        Assert.True(ambiance.ppp.grain.settings.intensity > 1);
+        Do("wait 1.5");
+        Assert.Equal(0.18f, ambiance.ppp.grain.settings.intensity, 3);
+        Assert.Equal(0.45f, ambiance.ppp.vignette.settings.intensity, 3);
+    }
+
+    [Fact]
+    public void SoundsComeFromThePoolAndTheOddsDriveAmbianceAndHeartbeat()
+    {
+        Start();
+        Do("wait 0.1");
+        SoundManager.Instance.PlaySound(SoundManager.Instance.valveClick);
+        Assert.Equal(49, SoundManager.Instance.receptaclePool.Count);
+        Assert.Contains("valveClick", sounds);
+        Do("wait 1.1");
+        Assert.Equal(50, SoundManager.Instance.receptaclePool.Count);
+
+        Ball.odds = 85;
+        Do("wait 10");
+        Assert.Equal(0.2f + Ball.odds * 0.005f, SoundManager.Instance.ambiance.volume, 3);
+        Assert.Equal((Ball.odds - 70) * 0.8f / 30, SoundManager.Instance.heartBeat.volume, 3);
+        Assert.Contains(sounds, s => s == "creak" || s == "whisper");
+    }
+
+    [Fact]
+    public void HoldingTheClickLightsACandleWhichDrainsAndTheHintsHide()
+    {
+        Start();
+        CandleBehavior candle = Get<CandleBehavior>("Candle2");
+        Do("aim Candle2", "hold 1", "wait 0.1");
+        Assert.Equal(0, candle.lightPoints);
+        Assert.True(Host.Find("HoldClickHint1").activeSelf);
+        Do("hold 2.2", "wait 2.5");
+        Assert.True(candle.isIgnited);
+        Assert.Equal(2, candle.flameLight.intensity, 3);
+        Assert.False(Host.Find("HoldClickHint1").activeSelf);
+
+        candle.decreasingDelay = 0.02f;
+        Do("aim", "wait 5");
+        Assert.False(candle.isIgnited);
+        Assert.Equal(0, candle.flameLight.intensity);
+        Assert.Contains("extinguish", sounds);
+    }
+}
