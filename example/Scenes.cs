@@ -379,7 +379,7 @@ public static class Scenes
         GameObject floorObject = Obj("FurnaceFloor", 20, 0, 12);
         FloorGridManager floor = floorObject.AddComponent<FloorGridManager>();
         floor.gridParticles = Particles("FurnaceParticles", floorObject);
-        floor.emittingTime = 5;
+        floor.emittingTime = 8;
         floor.smokeSound = Audio(floorObject, "smoke");
         floor.smokeVolume = 0.4f;
         floor.noxSound = Audio(floorObject, "furnaceNox");

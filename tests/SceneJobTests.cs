@@ -123,6 +123,14 @@ public class SceneJobTests : Lab
     }
 
     [Fact]
+    public void MatterWithoutAnElementTakesTheBaseElement()
+    {
+        Start();
+        Do("aim BarrelGas", "click", "wait 0.1");
+        Assert.Same(GameManager.Instance.baseElement, Hand.heldObject.GetComponent<Matter>().element);
+    }
+
+    [Fact]
     public void HoldersTakeAndGiveObjectsWithTheMatchingSounds()
     {
         Start();
