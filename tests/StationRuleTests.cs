@@ -106,10 +106,15 @@ public class StationRuleTests : Lab
         float odds = ball.odds;
         Do("wait 2");
         Assert.Equal(odds, ball.odds);
+        HeldObject skull = Get<ObjectHolder>("ShelfGlass").heldObject;
+        Assert.Equal(0.01f, skull.GetComponent<AudioSource>().volume);
+        Assert.False(skull.corruptingPS.activeSelf);
         Do("aim ShelfGlass", "click", "aim ShelfSkull1", "click", "wait 2");
         odds = ball.odds;
         Do("wait 2");
         Assert.Equal(odds + 3, ball.odds);
+        Assert.Equal(0.3f, skull.GetComponent<AudioSource>().volume);
+        Assert.True(skull.corruptingPS.activeSelf);
     }
 
     [Fact]
