@@ -125,7 +125,7 @@ public class Host
         Console.WriteLine($"{g.name} ({(g.activeInHierarchy ? "active" : "inactive")}) at {g.transform.position} facing {g.transform.rotation.eulerAngles}");
         foreach (Component c in g.GetComponents<Component>().Where(c => !(c is Transform)))
         {
-            Console.WriteLine("  " + c.GetType().Name + (c is Animator ? ": " + c.GetType().GetMethod("ToString").Invoke(c, null) : ""));
+            Console.WriteLine("  " + c.GetType().Name + (c is Animator ? ": " + c : ""));
             bool script = c is MonoBehaviour;
             foreach (MemberInfo m in c.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public | (script ? 0 : BindingFlags.DeclaredOnly)))
             {

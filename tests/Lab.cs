@@ -36,7 +36,14 @@ public abstract class Lab : IDisposable
     /// <summary>Takes a whole matter from a barrel, grinds it with the given handle turns and takes the result.</summary>
     protected Matter Grind(string barrel, int turns)
     {
-        Do("aim " + barrel, "click", "aim GrinderIn", "click", "aim GrinderButton", "click");
+        Do("aim " + barrel, "click");
+        return GrindHeld(turns);
+    }
+
+    /// <summary>Grinds the matter in the hand with the given handle turns and takes the result.</summary>
+    protected Matter GrindHeld(int turns)
+    {
+        Do("aim GrinderIn", "click", "aim GrinderButton", "click");
         for (int i = 0; i < turns; i++)
         {
             Do("aim GrinderHandle", "click", "wait 0.5");

@@ -42,8 +42,7 @@ public class StationRuleTests : Lab
     {
         Start();
         Grind("BarrelPyrite", 1);
-        Do("aim GrinderIn", "click", "aim GrinderButton", "click", "aim GrinderHandle", "click", "wait 0.5", "aim GrinderButton", "click", "aim GrinderOut", "click");
-        Matter result = Hand.heldObject.GetComponent<Matter>();
+        Matter result = GrindHeld(1);
         Assert.Equal(MatterState.salt, result.state);
         Assert.Equal("Nox", result.element.name);
     }
