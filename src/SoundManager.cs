@@ -95,8 +95,9 @@ public class SoundManager : MonoBehaviour
     private void FixedUpdate()
     {
         // The chance of a sound on each check is roughly randomSoundOdds / randomSoundRand, since
-        // the roll is a float in [0, randomSoundRand].
-        randomSoundOdds = CrystalBallBehavior.Instance.odds * randomSoundMultiplier;
+        // the roll is a float in [0, randomSoundRand]. It runs from 0 at the threshold to
+        // randomSoundMaxOdds at maxOdds, and no sound plays below the threshold.
+        randomSoundOdds = (CrystalBallBehavior.Instance.odds - randomSoundActualThreshold) * randomSoundMultiplier;
         randomSoundCount++;
         // A roll happens once every randomSoundDelay + 1 fixed steps, because the counter must
         // exceed the delay and is then reset to 0.

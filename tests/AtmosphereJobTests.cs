@@ -71,11 +71,19 @@ public class AtmosphereJobTests : Lab
         Do("wait 1.1");
         Assert.Equal(50, SoundManager.Instance.receptaclePool.Count);
 
+        // A roll every other frame: none sounds below the threshold (odds 50), some at maxOdds.
+        SoundManager.Instance.randomSoundDelay = 0;
+        Ball.odds = 24;
+        Do("wait 5");
+        Assert.DoesNotContain(sounds, s => s == "creak" || s == "whisper");
+        Ball.odds = 100;
+        Do("wait 2");
+        Assert.Contains(sounds, s => s == "creak" || s == "whisper");
+
         Ball.odds = 85;
-        Do("wait 10");
+        Do("wait 0.1");
         Assert.Equal(0.2f + Ball.odds * 0.005f, SoundManager.Instance.ambiance.volume, 3);
         Assert.Equal((Ball.odds - 70) * 0.8f / 30, SoundManager.Instance.heartBeat.volume, 3);
-        Assert.Contains(sounds, s => s == "creak" || s == "whisper");
     }
 
     [Fact]
