@@ -153,6 +153,8 @@ public class Host
                 return a.clip.name;
             case Material m:
                 return m.name + " " + m.color;
+            case UnityEngine.PostProcessing.PostProcessingProfile profile:
+                return Members(profile);
             case UnityEngine.Object o:
                 return o.name;
             case string s:
@@ -160,7 +162,19 @@ public class Host
             case IEnumerable list:
                 return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
             default:
-                return value.ToString();
+                // A struct with no ToString of its own, and a post-processing model, show their members.
+                Type type = value.GetType();
+                bool plain = type.IsValueType ? type.GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(ValueType) : type.Namespace == "UnityEngine.PostProcessing";
+                return plain ? Members(value) : value.ToString();
         }
+    }
+
+    /// <summary>The public fields and properties that the value's own type declares, as {name: value, ...}.</summary>
+    static string Members(object value)
+    {
+        BindingFlags declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly;
+        var fields = value.GetType().GetFields(declared).Select(f => f.Name + ": " + Format(f.GetValue(value)));
+        var properties = value.GetType().GetProperties(declared).Where(p => p.GetIndexParameters().Length == 0).Select(p => p.Name + ": " + Format(p.GetValue(value)));
+        return "{" + string.Join(", ", fields.Concat(properties)) + "}";
     }
 }
