@@ -39,3 +39,32 @@ public class VictoryTextAnimation : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// The example host's stand-in for the intro camera's walking animation: while its animator runs, the
+/// camera background's red channel turns non-zero for one frame every stepInterval, as the animation's
+/// steps do for Stepper.
+/// </summary>
+public class CameraWalkAnimation : MonoBehaviour
+{
+    public Animator cameraAnim;
+    public Camera cam;
+    public float stepInterval;
+    float walked;
+
+    void Update()
+    {
+        Color background = cam.backgroundColor;
+        background.r = 0;
+        if (cameraAnim.speed > 0)
+        {
+            walked += Time.deltaTime;
+            if (walked >= stepInterval)
+            {
+                walked -= stepInterval;
+                background.r = 1;
+            }
+        }
+        cam.backgroundColor = background;
+    }
+}

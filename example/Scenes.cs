@@ -138,7 +138,18 @@ public static class Scenes
     {
         CinematicManager cinematic = Obj("CinematicManager", 0, 0, 0).AddComponent<CinematicManager>();
         cinematic.blackScreenAnim = Obj("BlackScreen", 0, 0, 0).AddComponent<Animator>();
-        cinematic.cameraAnim = Obj("CinematicCamera", 0, 0, 0).AddComponent<Animator>();
+        GameObject camera = Obj("CinematicCamera", 0, 0, 0);
+        cinematic.cameraAnim = camera.AddComponent<Animator>();
+        Stepper stepper = camera.AddComponent<Stepper>();
+        stepper.cam = camera.AddComponent<Camera>();
+        stepper.normalSteps.Add(Audio(camera, "floorStep1"));
+        stepper.normalSteps.Add(Audio(camera, "floorStep2"));
+        stepper.rugSteps.Add(Audio(camera, "rugStep1"));
+        stepper.rugSteps.Add(Audio(camera, "rugStep2"));
+        CameraWalkAnimation walk = camera.AddComponent<CameraWalkAnimation>();
+        walk.cameraAnim = cinematic.cameraAnim;
+        walk.cam = stepper.cam;
+        walk.stepInterval = 0.5f;
         cinematic.cinematicAnim = Obj("Cinematic", 0, 0, 0).AddComponent<Animator>();
         cinematic.screenSpeed = 0.5f;
         cinematic.screenEndSpeed = 1;
@@ -187,8 +198,10 @@ public static class Scenes
         sounds.heartBeatThreshold = 0.7f;
         sounds.maxHeartBeatVolume = 0.8f;
 
-        GameObject monster = Obj("Monster", 0, 0, 30);
+        // The monster's box stands over both candles: the host's stand-in for it coming to them.
+        GameObject monster = Obj("Monster", 41, 1, 10);
         monster.tag = "Monster";
+        Box(monster, 2.8f);
         monster.SetActive(false);
 
         // THE PLAYER
@@ -198,18 +211,14 @@ public static class Scenes
         controller.speed = 2;
         controller.stepDistance = 0.8f;
         GameObject camera = Obj("Camera", 0, 2.6f, 0, player);
-        Camera cam = camera.AddComponent<Camera>();
         controller.cameraAnim = camera.AddComponent<Animator>();
         CameraLook look = camera.AddComponent<CameraLook>();
         look.step1 = Audio(camera, "step1");
         look.step2 = Audio(camera, "step2");
         look.step3 = Audio(camera, "step3");
-        Stepper stepper = camera.AddComponent<Stepper>();
-        stepper.cam = cam;
-        stepper.normalSteps.Add(Audio(camera, "floorStep1"));
-        stepper.normalSteps.Add(Audio(camera, "floorStep2"));
-        stepper.rugSteps.Add(Audio(camera, "rugStep1"));
-        stepper.rugSteps.Add(Audio(camera, "rugStep2"));
+        LookingTransform looking = monster.AddComponent<LookingTransform>();
+        looking.lookedTransform = camera.transform;
+        looking.playerTransform = player.transform;
         GameObject handObject = Obj("Hand", 0.3f, 2.3f, 0.5f, camera);
         Hand hand = handObject.AddComponent<Hand>();
         hand.cameraTransform = camera.transform;

@@ -358,6 +358,7 @@ public class CandleBehavior : MonoBehaviour
             // Extinguish's fade or sound.
             if (lightPoints != 0)
             {
+                isOn = false;
                 isIgnited = false;
                 lightPoints = 0;
                 particleMM.startLifetime = 0;

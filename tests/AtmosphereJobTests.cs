@@ -19,10 +19,17 @@ public class AtmosphereJobTests : Lab
         float odds = Ball.odds;
         Do("wait 2");
         Assert.Equal(odds + 3, Ball.odds);
-        Do("wait 60");
+        Do("wait 30", "aim Candle2", "hold 2.2", "wait 2.5", "aim", "wait 30");
         Assert.Equal(3, Ball.skullCount);
         Assert.Equal(3, Object.FindObjectsOfType<HeldObject>().Count(h => h.isSkull));
         Assert.True(Host.Find("Monster").activeSelf);
+
+        // The monster reached the lit candle and snuffed it at once, with no Extinguish.
+        CandleBehavior candle = Get<CandleBehavior>("Candle2");
+        Assert.True(candle.hasBeenLitOnce);
+        Assert.False(candle.isIgnited || candle.isOn);
+        Assert.Equal(0, candle.flameLight.intensity);
+        Assert.DoesNotContain("extinguish", sounds);
     }
 
     [Fact]

@@ -31,7 +31,11 @@ public class SceneJobTests : Lab
     public void IntroLoadsTheLaboratoryAfterItsSequenceOrWhenSkipped()
     {
         Start("Cinematic");
-        Do("wait 9.9");
+        Do("wait 8.1");
+        Assert.Contains("floorStep1", sounds);
+        sounds.Clear();
+        Do("wait 1.8");
+        Assert.Empty(sounds);
         Assert.NotNull(Host.Find("CinematicManager"));
         Do("wait 0.2");
         Assert.NotNull(Host.Find("GameManager"));
