@@ -149,12 +149,13 @@ public class Host
                 return "null";
             case UnityEngine.Object o when o == null:
                 return "destroyed";
+            // A struct with no ToString of its own, and the post-processing profile and its models, show their members.
+            case object plain when plain.GetType().Namespace == "UnityEngine.PostProcessing" || (plain is ValueType && plain.GetType().GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(ValueType)):
+                return Members(plain);
             case AudioSource a when a.clip != null:
                 return a.clip.name;
             case Material m:
                 return m.name + " " + m.color;
-            case UnityEngine.PostProcessing.PostProcessingProfile profile:
-                return Members(profile);
             case UnityEngine.Object o:
                 return o.name;
             case string s:
@@ -162,10 +163,7 @@ public class Host
             case IEnumerable list:
                 return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
             default:
-                // A struct with no ToString of its own, and a post-processing model, show their members.
-                Type type = value.GetType();
-                bool plain = type.IsValueType ? type.GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(ValueType) : type.Namespace == "UnityEngine.PostProcessing";
-                return plain ? Members(value) : value.ToString();
+                return value.ToString();
         }
     }
 
