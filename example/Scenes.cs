@@ -366,7 +366,6 @@ public static class Scenes
         gridPlane.mrs = Renderers(hatch, Color.gray);
         gridPlane.bonusEmission = 2;
         GameObject furnaceValve = Obj("FurnaceValve", 20, 2, 10);
-        furnaceValve.transform.rotation = Quaternion.Euler(30, 0, 0);
         Box(furnaceValve, 0.6f);
         GridValveBehavior gridValve = furnaceValve.AddComponent<GridValveBehavior>();
         gridValve.turnsToChange = 2;

@@ -161,7 +161,7 @@ public class AmbianceManager : MonoBehaviour
             occlusionSettings.intensity = 0.8f + phasingOcclusionMultiplier * i * 2;
             ppp.ambientOcclusion.settings = occlusionSettings;
 
-            grainSettings.intensity = 1.8f + phasingGrainMultiplier * i * 2;
+            grainSettings.intensity = 0.18f + phasingGrainMultiplier * i * 2;
             ppp.grain.settings = grainSettings;
 
             // Advances once per rendered frame, so the surge's duration depends on frame rate.
@@ -181,7 +181,7 @@ public class AmbianceManager : MonoBehaviour
             occlusionSettings.intensity = 0.8f + phasingOcclusionMultiplier * i;
             ppp.ambientOcclusion.settings = occlusionSettings;
 
-            grainSettings.intensity = 1.8f + phasingGrainMultiplier * i;
+            grainSettings.intensity = 0.18f + phasingGrainMultiplier * i;
             ppp.grain.settings = grainSettings;
 
             yield return new WaitForEndOfFrame();

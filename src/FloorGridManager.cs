@@ -124,6 +124,7 @@ public class FloorGridManager : MonoBehaviour
 			if (valve.state == ValveState.closed)
 			{
 				StopEmitting();
+				yield break;
 			}
 		}
 		if (valve.state == ValveState.open)
@@ -159,7 +160,7 @@ public class FloorGridManager : MonoBehaviour
 			if (!holder.holdsObject)
 			{
 				isMerging = false;
-				StopAllCoroutines();
+				StopCoroutine("Merge");
 			}
 		}
 
@@ -176,7 +177,7 @@ public class FloorGridManager : MonoBehaviour
 		else
 		{
 			isMerging = false;
-			StopAllCoroutines();
+			StopCoroutine("Merge");
 		}
 	}
 

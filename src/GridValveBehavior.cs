@@ -38,7 +38,7 @@ public class GridValveBehavior : MonoBehaviour
 	void Update()
 	{
 		currentTurn2 = currentTurn;
-		currentTurn = Mathf.RoundToInt((transform.rotation.x / 360) - 0.5f);
+		currentTurn = Mathf.RoundToInt(transform.localRotation.eulerAngles.y / 360);
 
 		// turns counts frames where currentTurn changed, not full revolutions. turnsToChange such
 		// changes flip the state.

@@ -37,11 +37,20 @@ public class AtmosphereJobTests : Lab
     {
         Start();
         Do("wait 0.1");
-        Ball.odds = 50;
+        Ball.odds = 30;
         Get<SaltGrid>("SaltGrid").currentElement = GameManager.Instance.pureum;
-        Do("aim FurnaceValve", "hold 1.5");
+        Do("aim ShelfBottle1", "click", "aim FurnaceHolder", "click", "aim FurnaceValve", "hold 1.5");
         Assert.Equal("Pureum", Get<FloorGridManager>("FurnaceFloor").emittedElement.name);
-        Assert.Equal(40, Ball.odds);
+        Assert.Equal(20, Ball.odds);
+
+        // Once each 8 s cycle: taking the bottle off mid-merge ends only the merge, and closing and
+        // reopening the valve mid-cycle leaves one cycle running.
+        Do("aim FurnaceHolder", "click", "wait 7.5");
+        Assert.Equal(10, Ball.odds);
+        Do("aim FurnaceValve", "hold 1", "hold 1");
+        Assert.Equal(0, Ball.odds);
+        Do("wait 6");
+        Assert.Equal(0, Ball.odds);
     }
 
     [Fact]
@@ -61,7 +70,8 @@ public class AtmosphereJobTests : Lab
         Do("wait 0.1");
         ambiance.phasingDelay = 1000;
         Assert.Contains("phasing", sounds);
-        Assert.True(ambiance.ppp.grain.settings.intensity > 1);
+        // The grain rises from its resting 0.18, at most by phasingMaxGrain (0.5).
+        Assert.InRange(ambiance.ppp.grain.settings.intensity, 0.19f, 0.68f);
         Do("wait 1.5");
         Assert.Equal(0.18f, ambiance.ppp.grain.settings.intensity, 3);
         Assert.Equal(0.45f, ambiance.ppp.vignette.settings.intensity, 3);
