@@ -498,6 +498,7 @@ public static class Scenes
         book.catchSound = Audio(bookObject, "bookCatch");
         book.mrs = Renderers(bookObject, Color.gray);
         book.mrs[0].materials = new[] { Mat("Cover", Color.gray), Mat("Pages", Color.white) };
+        book.mrs.Add(Renderers(Child("BookRibbon", bookObject), Color.white)[0]);
         book.bonusEmission = 2;
 
         // DANGER AND AMBIANCE

@@ -32,7 +32,7 @@ public class Bottle : MonoBehaviour
 
     void Update()
     {
-        if (contentMr.material != element.waterMaterial)
+        if (contentMr.sharedMaterial != element.waterMaterial)
         {
             contentMr.material = element.waterMaterial;
         }

@@ -70,15 +70,15 @@ public class CameraLook : MonoBehaviour
         }
     }
 
-    void FixedUpdate()
+    void LateUpdate()
     {
-        // Mouse look is ignored for the first 2 seconds after load and while pulled is set.
+        // Mouse look is ignored for the first 2 seconds after load and while pulled is set. The
+        // mouse axes hold this frame's movement, so they are read once every frame.
         if (Time.timeSinceLevelLoad > 2 && !pulled)
         {
             float mouseX = Input.GetAxis("Mouse X");
             float mouseY = -Input.GetAxis("Mouse Y");
 
-            // Inside FixedUpdate, Time.deltaTime returns the fixed timestep.
             rotY += mouseX * mouseSensitivity * Time.deltaTime;
             rotX += mouseY * mouseSensitivity * Time.deltaTime;
 

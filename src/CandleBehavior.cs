@@ -131,22 +131,22 @@ public class CandleBehavior : MonoBehaviour
 
         if (canDecrease == true)
         {
-            // `increasing` records which loop runs. StopAllCoroutines also halts any running
-            // Ignite, Extinguish or Feeble.
+            // `increasing` records which loop runs, and only that loop is stopped, so a running
+            // Ignite, Extinguish or Feeble goes on.
             if (beingClicked == false && increasing == true)
             {
-                StopAllCoroutines();
+                StopCoroutine("Increase");
                 StartCoroutine("Decrease");
             }
             if (beingClicked == true && increasing == false)
             {
-                StopAllCoroutines();
+                StopCoroutine("Decrease");
                 StartCoroutine("Increase");
             }
         }
         else if (beingClicked == true && increasing == false)
         {
-            StopAllCoroutines();
+            StopCoroutine("Decrease");
             StartCoroutine("Increase");
         }
 
@@ -325,7 +325,7 @@ public class CandleBehavior : MonoBehaviour
             }
             else
             {
-                StopCoroutine("Feeble");
+                break;
             }
 
             yield return new WaitForSeconds(flameIncrementDelay);

@@ -251,11 +251,11 @@ public class CrystalBallBehavior : MonoBehaviour
                     chosenHolder.holdsObject = true;
                     chosenHolder.heldObject.holder = chosenHolder;
                 }
-                else if(availableHolders.Count < 1 && skullCount < 3)
+                else if(availableHolders.Count < 1 && skullCount < 3 && possibleHolders.Exists(h => !h.heldObject.isBottle && !h.heldObject.isSkull))
                 {
-                    // Draws holders until one is not holding a bottle, so bottles are never
-                    // replaced by a skull.
-                    while (chosenHolder == null || chosenHolder.heldObject.isBottle)
+                    // Draws holders until one holds neither a bottle nor a skull, so bottles are
+                    // never replaced and skulls are never replaced by a skull.
+                    while (chosenHolder == null || chosenHolder.heldObject.isBottle || chosenHolder.heldObject.isSkull)
                     {
                         chosenHolder = possibleHolders[Random.Range(0, possibleHolders.Count)];
                     }

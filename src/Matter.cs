@@ -70,7 +70,7 @@ public class Matter : MonoBehaviour
         }
         // Setting the element field directly is picked up here and applied to both the whole and
         // the salt meshes.
-        if (element != null && wholeMR.material != element.material)
+        if (element != null && wholeMR.sharedMaterial != element.material)
         {
             SetElement(element);
         }

@@ -22,10 +22,16 @@ public class TutorialBook : MonoBehaviour
         book.SetActive(false);
 
         int i = 0;
-        baseColor = new Color[mrs[0].materials.Length];
-        newColor = new Color[mrs[0].materials.Length];
-        // Colours are cached only from mrs[0]'s materials.
-        foreach(Material m in mrs[0].materials){
+        foreach (MeshRenderer mr in mrs)
+        {
+            i += mr.materials.Length;
+        }
+        baseColor = new Color[i];
+        newColor = new Color[i];
+        // Colours are cached from every renderer's materials, in the order the highlight walks them.
+        i = 0;
+        foreach (MeshRenderer mr in mrs)
+        foreach(Material m in mr.materials){
             baseColor[i] = m.color;
             newColor[i] = baseColor[i] * Mathf.LinearToGammaSpace(bonusEmission);
             i++;
@@ -94,8 +100,7 @@ public class TutorialBook : MonoBehaviour
         {
             isTargeted = true;
 
-            // i runs across every renderer's materials, so their combined count must not exceed
-            // the number of materials on mrs[0].
+            // i runs across every renderer's materials, as in Start.
             int i = 0;
             foreach (MeshRenderer mr in mrs)
             {

@@ -111,8 +111,9 @@ public class AtmosphereJobTests : Lab
         Do("aim Candle2", "hold 1", "wait 0.1");
         Assert.Equal(0, candle.lightPoints);
         Assert.True(Host.Find("HoldClickHint1").activeSelf);
-        Do("hold 2.2", "wait 2.5");
-        Assert.True(candle.isIgnited);
+        // A click while the flame fades in leaves the fade to finish.
+        Do("hold 2.2", "click", "wait 2.5");
+        Assert.True(candle.isIgnited && candle.canDecrease);
         Assert.Equal(2, candle.flameLight.intensity, 3);
         Assert.False(Host.Find("HoldClickHint1").activeSelf);
 

@@ -164,11 +164,16 @@ public class SceneJobTests : Lab
     public void TheTutorialBookOpensOnClickAndClosesOnClick()
     {
         Start();
-        Do("aim TutorialBook", "click");
+        Do("aim TutorialBook");
+        MeshRenderer ribbon = Get<TutorialBook>("TutorialBook").mrs[1];
+        Assert.NotEqual(Color.white, ribbon.material.color);
+        Do("click");
         Assert.False(PlayerController.Instance.canMove);
         Do("click");
         Assert.True(PlayerController.Instance.canMove);
         Assert.False(Host.Find("BookPage").activeSelf);
         Assert.Equal(100, CameraLook.Instance.mouseSensitivity);
+        Do("aim");
+        Assert.Equal(Color.white, ribbon.material.color);
     }
 }

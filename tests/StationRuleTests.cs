@@ -117,15 +117,19 @@ public class StationRuleTests : Lab
     }
 
     [Fact]
-    public void WhenEveryHolderIsFullASkullReplacesMatterAndNeverABottle()
+    public void WhenEveryHolderIsFullASkullReplacesMatterAndNeverABottleNorASkull()
     {
         Start();
-        Do("aim BarrelPyrite", "click", "aim ShelfSkull1", "click", "aim BarrelPyrite", "click", "aim ShelfSkull2", "click");
+        Do("wait 0.1");
+        Get<ExtractorPaletteBehavior>("ExtractorPalette").OpenDefeat();
+        Do("aim PaletteHolder", "click", "aim ShelfSkull1", "click", "aim BarrelPyrite", "click", "aim ShelfSkull2", "click");
         Do("aim BarrelPyrite", "click", "aim ShelfGlass", "click", "aim");
         CrystalBallBehavior.Instance.odds = 100;
-        Do("wait 10");
+        Do("wait 20");
         Assert.True(Get<ObjectHolder>("ShelfBottle1").heldObject.isBottle);
         Assert.True(Get<ObjectHolder>("ShelfBottle2").heldObject.isBottle);
-        Assert.Contains(new[] { "ShelfSkull1", "ShelfSkull2", "ShelfGlass" }, name => Get<ObjectHolder>(name).heldObject.isSkull);
+        Assert.All(new[] { "ShelfSkull1", "ShelfSkull2", "ShelfGlass" }, name => Assert.True(Get<ObjectHolder>(name).heldObject.isSkull));
+        // Only bottles and skulls are left, so no third skull comes.
+        Assert.Equal(2, CrystalBallBehavior.Instance.skullCount);
     }
 }

@@ -101,6 +101,7 @@ namespace UnityEngine
 
         /// <summary>Every renderer has a material: one of its own until another is set.</summary>
         public Material material { get => materials[0]; set => rendererMaterials = new[] { value }; }
+        public Material sharedMaterial { get => material; set => material = value; }
 
         public Material[] materials
         {
