@@ -287,13 +287,13 @@ public class CauldronBehavior : MonoBehaviour
             if (!holderIsIn)
             {
                 isInfusing = false;
-                StopAllCoroutines();
+                StopCoroutine("Infusion");
             }
 
             if(currentElement == gm.water)
             {
                 isInfusing = false;
-                StopAllCoroutines();
+                StopCoroutine("Infusion");
             }
         }
 
@@ -325,13 +325,13 @@ public class CauldronBehavior : MonoBehaviour
             if (!holderIsIn)
             {
                 isInfusing = false;
-                StopAllCoroutines();
+                StopCoroutine("Infusion");
             }
 
             if (currentElement == gm.water)
             {
                 isInfusing = false;
-                StopAllCoroutines();
+                StopCoroutine("Infusion");
             }
         }
 
@@ -358,7 +358,7 @@ public class CauldronBehavior : MonoBehaviour
             else
             {
                 isInfusing = false;
-                StopAllCoroutines();
+                StopCoroutine("Infusion");
             }
         }
 
@@ -370,13 +370,13 @@ public class CauldronBehavior : MonoBehaviour
             if (!holderIsIn)
             {
                 isInfusing = false;
-                StopAllCoroutines();
+                StopCoroutine("Infusion");
             }
 
             if (currentElement == gm.water)
             {
                 isInfusing = false;
-                StopAllCoroutines();
+                StopCoroutine("Infusion");
             }
         }
 
@@ -390,7 +390,7 @@ public class CauldronBehavior : MonoBehaviour
             else
             {
                 isInfusing = false;
-                StopAllCoroutines();
+                StopCoroutine("Infusion");
             }
         }
 

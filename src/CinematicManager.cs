@@ -24,9 +24,11 @@ public class CinematicManager : MonoBehaviour
 
     private void Update()
     {
-        // Return skips ahead: "Main" loads 2 s later, even if the timed sequence is still running.
+        // Return skips ahead: "Main" loads 2 s after the last press, even if the timed sequence is
+        // still running, and only once.
         if (Input.GetKeyUp(KeyCode.Return))
         {
+            StopCoroutine("EndCinematic");
             StartCoroutine("EndCinematic");
         }
     }
@@ -53,6 +55,7 @@ public class CinematicManager : MonoBehaviour
         blackScreenAnim.speed = screenEndSpeed;
         blackScreenAnim.SetTrigger("end");
 
+        StopCoroutine("EndCinematic");
         StartCoroutine("EndCinematic");
     }
 

@@ -73,6 +73,10 @@ public class ExtractorButton : MonoBehaviour
                 // Further releases need a fresh hover before another press counts.
                 isTargeted = false;
                 cursor.detects = false;
+                foreach (MeshRenderer mr in mrs)
+                {
+                    mr.material.color = baseColor;
+                }
 
                 // Pulling the lever back ends the extraction, which hides this button. The check
                 // runs now, before the lever's 0.8 s delay.

@@ -86,6 +86,10 @@ public class GridValveBehavior : MonoBehaviour
 					}
 				}
 			}
+			else
+			{
+				turningSound.volume = 0;
+			}
 		}
 		else
 		{

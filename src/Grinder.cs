@@ -68,6 +68,7 @@ public class Grinder : MonoBehaviour
             if (!takingPaletteHolder.holdsObject)
             {
                 state = GrinderState.open;
+                buttonCollider.enabled = false;
             }
             else
             {
@@ -78,6 +79,7 @@ public class Grinder : MonoBehaviour
                 if (!takingPaletteHolder.heldObject.isMatter)
                 {
                     state = GrinderState.open;
+                    buttonCollider.enabled = false;
                 }
                 else if (buttonPressed)
                 {

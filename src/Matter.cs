@@ -129,6 +129,7 @@ public class Matter : MonoBehaviour
         {
             infusedSound.volume = 0;
         }
+        StopCoroutine("EvolvePitch");
     }
 
     /// <summary>

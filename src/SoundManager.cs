@@ -147,14 +147,15 @@ public class SoundManager : MonoBehaviour
     {
         GameObject _receptacle = receptaclePool.Dequeue();
         AudioSource source = _receptacle.GetComponent<AudioSource>();
+        source.spatialBlend = 0;
 
         source.enabled = true;
         source.clip = _sound.clips[Random.Range(0, _sound.clips.Count)];
         source.volume = Random.Range(_sound.minVolume, _sound.maxVolume);
         source.pitch = Random.Range(_sound.minPitch, _sound.maxPitch);
         source.Play();
-        // The receptacle is only disabled and re-queued after the clip length has elapsed.
-        yield return new WaitForSeconds(source.clip.length);
+        // The receptacle is only disabled and re-queued after the clip has played, at its pitch.
+        yield return new WaitForSeconds(source.clip.length / source.pitch);
         source.enabled = false;
 
         receptaclePool.Enqueue(_receptacle);
@@ -175,7 +176,7 @@ public class SoundManager : MonoBehaviour
         source.volume = Random.Range(_sound.minVolume, _sound.maxVolume);
         source.pitch = Random.Range(_sound.minPitch, _sound.maxPitch);
         source.Play();
-        yield return new WaitForSeconds(source.clip.length);
+        yield return new WaitForSeconds(source.clip.length / source.pitch);
         source.enabled = false;
 
         receptaclePool.Enqueue(_receptacle);
@@ -184,13 +185,14 @@ public class SoundManager : MonoBehaviour
     {
         GameObject _receptacle = receptaclePool.Dequeue();
         AudioSource source = _receptacle.GetComponent<AudioSource>();
+        source.spatialBlend = 0;
 
         source.enabled = true;
         source.clip = _sound.clips[Random.Range(0, _sound.clips.Count)];
         source.volume = Random.Range(_sound.minVolume, _sound.maxVolume);
         source.pitch = pitch;
         source.Play();
-        yield return new WaitForSeconds(source.clip.length);
+        yield return new WaitForSeconds(source.clip.length / source.pitch);
         source.enabled = false;
 
         receptaclePool.Enqueue(_receptacle);

@@ -34,14 +34,14 @@ public class Stepper : MonoBehaviour
         AudioSource chosenStep;
         if (!rugs)
         {
-            chosenStep = normalSteps[Random.Range(0, normalSteps.Count - 1)];
+            chosenStep = normalSteps[Random.Range(0, normalSteps.Count)];
             normalSteps.Remove(chosenStep);
         }
         else
         {
             isRugs = true;
 
-            chosenStep = rugSteps[Random.Range(0, rugSteps.Count - 1)];
+            chosenStep = rugSteps[Random.Range(0, rugSteps.Count)];
             rugSteps.Remove(chosenStep);
         }
 

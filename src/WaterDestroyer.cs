@@ -3,13 +3,13 @@ using UnityEngine;
 public class WaterDestroyer : MonoBehaviour
 {
     /// <summary>
-    /// Water is deactivated here, not destroyed.
+    /// Water is destroyed here, as the valve makes new drops.
     /// </summary>
     private void OnTriggerEnter(Collider other)
     {
         if(other.tag == "Water")
         {
-            other.gameObject.SetActive(false);
+            Destroy(other.gameObject);
         }
     }
 }

@@ -79,7 +79,7 @@ public class WaterFiller : MonoBehaviour
                         SoundManager.Instance.PlaySoundAtPosition(SoundManager.Instance.noxSound, currentBottle.transform.position, 0.8f);
                     }
                 }
-                currentWater.gameObject.SetActive(false);
+                Destroy(currentWater.gameObject);
             }
             else
             {

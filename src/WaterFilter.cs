@@ -62,7 +62,8 @@ public class WaterFilter : MonoBehaviour
                         currentBottle.isFilled = true;
                         currentBottle.element = gm.water;
                     }
-                    currentWater.gameObject.SetActive(false);
+                    Destroy(currentWater.gameObject);
+                    return;
                 }
             }
 

@@ -85,7 +85,8 @@ public class AtmosphereJobTests : Lab
         SoundManager.Instance.PlaySound(SoundManager.Instance.valveClick);
         Assert.Equal(49, SoundManager.Instance.receptaclePool.Count);
         Assert.Contains("valveClick", sounds);
-        Do("wait 1.1");
+        // The 1 s clip at a pitch of 0.9 to 1.1 holds its receptacle at most 1.11 s.
+        Do("wait 1.2");
         Assert.Equal(50, SoundManager.Instance.receptaclePool.Count);
 
         // A roll every other frame: none sounds below the threshold (odds 50), some at maxOdds.
