@@ -91,6 +91,15 @@ public class CrystalBallBehavior : MonoBehaviour
             }
         }
     }
+
+    /// <summary>
+    /// A skull may replace what a full holder holds, unless it is a bottle or a skull.
+    /// </summary>
+    bool IsReplaceable(ObjectHolder holder)
+    {
+        return !holder.heldObject.isBottle && !holder.heldObject.isSkull;
+    }
+
     void Start()
     {
         gm = FindObjectOfType<GameManager>();
@@ -251,11 +260,11 @@ public class CrystalBallBehavior : MonoBehaviour
                     chosenHolder.holdsObject = true;
                     chosenHolder.heldObject.holder = chosenHolder;
                 }
-                else if(availableHolders.Count < 1 && skullCount < 3 && possibleHolders.Exists(h => !h.heldObject.isBottle && !h.heldObject.isSkull))
+                else if(availableHolders.Count < 1 && skullCount < 3 && possibleHolders.Exists(IsReplaceable))
                 {
                     // Draws holders until one holds neither a bottle nor a skull, so bottles are
                     // never replaced and skulls are never replaced by a skull.
-                    while (chosenHolder == null || chosenHolder.heldObject.isBottle || chosenHolder.heldObject.isSkull)
+                    while (chosenHolder == null || !IsReplaceable(chosenHolder))
                     {
                         chosenHolder = possibleHolders[Random.Range(0, possibleHolders.Count)];
                     }
