@@ -296,11 +296,11 @@ public class CrystalBallBehavior : MonoBehaviour
                 }
             }
             // Gathers skull HeldObjects for AddOdds scoring, each once.
-            foreach (HeldObject g in FindObjectsOfType(typeof(HeldObject)))
+            foreach (HeldObject heldObject in FindObjectsOfType<HeldObject>())
             {
-                if (g.isSkull && !skulls.Contains(g))
+                if (heldObject.isSkull && !skulls.Contains(heldObject))
                 {
-                    skulls.Add(g);
+                    skulls.Add(heldObject);
                 }
             }
         }

@@ -9,11 +9,11 @@ public class ExtractorLever : MonoBehaviour
 
     #region Particles
     public ParticleSystem particles1;
-    private ParticleSystem.MainModule p1m;
+    private ParticleSystem.MainModule particles1Main;
     public ParticleSystem particles2;
-    private ParticleSystem.MainModule p2m;
+    private ParticleSystem.MainModule particles2Main;
     public ParticleSystem particles3;
-    private ParticleSystem.MainModule p3m;
+    private ParticleSystem.MainModule particles3Main;
     #endregion
 
     public Collider door1Col;
@@ -59,9 +59,9 @@ public class ExtractorLever : MonoBehaviour
         col = GetComponent<Collider>();
         extractor = FindObjectOfType<ExtractorBehavior>();
 
-        p1m = particles1.main;
-        p2m = particles2.main;
-        p3m = particles3.main;
+        particles1Main = particles1.main;
+        particles2Main = particles2.main;
+        particles3Main = particles3.main;
 
         // The lever stays off until all doors are shut and a recipe exists.
         col.enabled = false;
@@ -83,14 +83,14 @@ public class ExtractorLever : MonoBehaviour
         // This counts closed doors, and any open door switches the lever collider off again every
         // frame. Once all three are shut and a recipe exists, it is switched on. Otherwise it
         // keeps its last state.
-        int checkDoors = 0;
+        int closedDoors = 0;
         if (door1.isOpen)
         {
             col.enabled = false;
         }
         else
         {
-            checkDoors++;
+            closedDoors++;
         }
 
         if (door2.isOpen)
@@ -99,7 +99,7 @@ public class ExtractorLever : MonoBehaviour
         }
         else
         {
-            checkDoors++;
+            closedDoors++;
         }
 
         if (door3.isOpen)
@@ -108,10 +108,10 @@ public class ExtractorLever : MonoBehaviour
         }
         else
         {
-            checkDoors++;
+            closedDoors++;
         }
 
-        if(checkDoors == 3)
+        if(closedDoors == 3)
         {
             if (extractor.hasRecipe)
             {
@@ -157,16 +157,16 @@ public class ExtractorLever : MonoBehaviour
     /// The true branch needs a Matter in all three holders. The false branch reads no holder, so
     /// Start can call it with empty slots.
     /// </summary>
-    void ToggleParticles(bool _true)
+    void ToggleParticles(bool on)
     {
-        if (_true)
+        if (on)
         {
             particles1.Play();
-            p1m.startColor = holder1.heldObject.GetComponent<Matter>().element.particleColor;
+            particles1Main.startColor = holder1.heldObject.GetComponent<Matter>().element.particleColor;
             particles2.Play();
-            p2m.startColor = holder2.heldObject.GetComponent<Matter>().element.particleColor;
+            particles2Main.startColor = holder2.heldObject.GetComponent<Matter>().element.particleColor;
             particles3.Play();
-            p3m.startColor = holder3.heldObject.GetComponent<Matter>().element.particleColor;
+            particles3Main.startColor = holder3.heldObject.GetComponent<Matter>().element.particleColor;
 
             // Lights are recoloured and pulse only for infused samples. The others keep their
             // light colour.

@@ -4,7 +4,7 @@ using UnityEngine;
 public class GridValveBehavior : MonoBehaviour
 {
 
-	public int turns, currentTurn, currentTurn2, turnsToChange;
+	public int turns, currentTurn, previousTurn, turnsToChange;
 	public float turningRate;
 	public ValveState state;
 	CursorBehavior cursor;
@@ -37,12 +37,12 @@ public class GridValveBehavior : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		currentTurn2 = currentTurn;
+		previousTurn = currentTurn;
 		currentTurn = Mathf.RoundToInt(transform.localRotation.eulerAngles.y / 360);
 
 		// turns counts frames where currentTurn changed, not full revolutions. turnsToChange such
 		// changes flip the state.
-		if(currentTurn != currentTurn2)
+		if(currentTurn != previousTurn)
 		{
 			turns++;
 		}

@@ -16,7 +16,7 @@ public class GrinderHandle : MonoBehaviour
 
     private bool turning;
     public float turnDelay;
-    private float turnCount;
+    private float turnTime;
     public bool isTargeted;
     public List<MeshRenderer> mrs;
     public float bonusEmission;
@@ -29,7 +29,7 @@ public class GrinderHandle : MonoBehaviour
         turns = 0;
         transform.rotation = Quaternion.identity;
         baseColor = mrs[0].material.color;
-        newColor = baseColor * Mathf.LinearToGammaSpace(bonusEmission); ;
+        newColor = baseColor * Mathf.LinearToGammaSpace(bonusEmission);
         grindingSound.volume = 0;
         }
 
@@ -43,17 +43,17 @@ public class GrinderHandle : MonoBehaviour
             grindingSound.volume = grindingVolume;
             anim.SetTrigger("turn");
             turning = true;
-            turnCount = 0;
+            turnTime = 0;
             turns++;
         }
         if (turning)
         {
             // Each turn lasts turnDelay seconds with the grinding sound on. At 0.5 s and 60 fps
             // that is about 30 frames.
-            turnCount += Time.deltaTime;
-            if(turnCount >= turnDelay)
+            turnTime += Time.deltaTime;
+            if(turnTime >= turnDelay)
             {
-                turnCount = 0;
+                turnTime = 0;
                 turning = false;
                 grindingSound.volume = 0;
             }
