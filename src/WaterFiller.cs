@@ -56,15 +56,14 @@ public class WaterFiller : MonoBehaviour
                 {
                     if(currentBottle.element != currentWater.element)
                     {
-                        // isOldNox is true when the bottle was not nox before mixing, so the nox
-                        // sound plays only when a mix turns it into nox.
-                        bool isOldNox = true;
+                        // The nox sound plays only when a mix turns the bottle into nox.
+                        bool wasNotNox = true;
                         if(currentBottle.element == gm.nox)
                         {
-                            isOldNox = false;
+                            wasNotNox = false;
                         }
                         currentBottle.element = gm.MixElements(currentBottle.element, currentWater.element, false);
-                        if(currentBottle.element == gm.nox && isOldNox)
+                        if(currentBottle.element == gm.nox && wasNotNox)
                         {
                             SoundManager.Instance.PlaySoundAtPosition(SoundManager.Instance.noxSound, currentBottle.transform.position, 0.8f);
                         }
@@ -80,13 +79,6 @@ public class WaterFiller : MonoBehaviour
                     }
                 }
                 Destroy(currentWater.gameObject);
-            }
-            else
-            {
-                if(heldObject != null)
-                {
-                    Matter heldMatter = heldObject.GetComponent<Matter>();
-                }
             }
         }
     }
