@@ -15,8 +15,6 @@ public class GameManager : MonoBehaviour
 	public float growlVolume;
 	public Element baseElement;
 
-	public static GameManager instance;
-
 	// FRIENDLY REMINDER HELPER VARIABLE
 	public bool wasd;
 

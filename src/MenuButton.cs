@@ -136,7 +136,7 @@ public class MenuButton : MonoBehaviour
     private IEnumerator FadeIn(float time, int iterations)
     {
 
-        increment = (highlightColor - highlightedText.color) / (float) iterations;
+        increment = (highlightColor - highlightedText.color) / iterations;
         for (int i = 0; i < iterations; i++)
         {
             highlightedText.color += increment;
@@ -148,7 +148,7 @@ public class MenuButton : MonoBehaviour
     {
 
         // Fades back to the text colour captured in Start.
-        increment = (baseColor - highlightedText.color) / (float) iterations;
+        increment = (baseColor - highlightedText.color) / iterations;
         for (int i = 0; i < iterations; i++)
         {
             highlightedText.color += increment;
